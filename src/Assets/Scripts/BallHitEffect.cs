@@ -1,0 +1,33 @@
+using UnityEngine;
+
+public class BallHitEffect : MonoBehaviour 
+{
+  
+  public GameObject effect;
+  public bool hit;
+  
+  AudioSource aS;
+  public AudioClip[] hitSound;
+
+
+	// Use this for initialization
+	void Start () 
+  {
+    aS = GetComponent<AudioSource>();
+	}
+	
+	void OnCollisionEnter(Collision other)
+	{
+    if (other.collider.tag == "Obstacles" && !hit)
+    {
+      hit = true;
+      Instantiate(effect, transform.position, Quaternion.identity);
+    }
+    
+    if (other.collider.tag == "Obstacles")
+    {
+      aS.clip = hitSound[Random.Range(0, hitSound.Length)];
+      aS.Play();
+    }
+	}
+}
