@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public class NoOfBalls : MonoBehaviour 
+{
+  public int noOfBalls;
+}
