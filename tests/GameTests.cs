@@ -264,6 +264,35 @@ public class GameTests
   }
 
   [Fact]
+  public void AndroidCallsReachTheActivityAndItsAnswersComeBack()
+  {
+    AndroidJavaObject.answers["getGiftCtrlFlagUse"] = 1;
+    Program.Start(RuntimePlatform.Android);
+    var ads = ADManager.Instance;
+    ads.CloseAd("banner");
+    ads.IsAdReady("home_mfzs");
+    ads.ShockPhone();
+    ads.TJCustomEvent("share");
+    ads.OrderPay(1);
+    ads.OrderPay(2, "gold");
+    ads.OrderPay(3, 600, "gems");
+    ads.UseCDKey("KEY");
+    Assert.Equal(1, ads.GetGiftCtrlFlagUse(5));
+    ads.OpenActivityPage();
+    ads.OpenActivityNotice();
+    ads.OpenRank();
+    ads.OpenUserAgreement();
+    Run("send Canvas Play", "key Escape", "send Canvas Cancel");
+    AndroidJavaObject.answers["isSupportExit"] = true;
+    Run("key Escape");
+
+    string[] calls = { "openAd(banner)", "closeAd(banner)", "isAdReady(home_mfzs)", "ShockPhone()", "TJCustomEvent(share)", "TJCustomEvent(tap_home, start)",
+      "orderPay(1)", "orderPay(2, gold)", "orderPay(3, 600, gems)", "useCDKey(KEY)", "getGiftCtrlFlagUse(5)", "openActivity()",
+      "openActivityNotice()", "openRank()", "openUserAgreement()", "isSupportExit()", "openAd(exit_game)", "openExitGame()" };
+    Assert.All(calls, call => Assert.Contains("AndroidJavaObject:currentActivity." + call, output.ToString()));
+  }
+
+  [Fact]
   public void ITweenSamplesMoveAndRotatePingPongWithEasingAndInfoOpensSite()
   {
     Program.Start(RuntimePlatform.WindowsEditor);

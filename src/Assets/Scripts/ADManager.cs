@@ -187,9 +187,9 @@ public class ADManager : MonoBehaviour {
 	public int GetGiftCtrlFlagUse(int giftId)
 	{
 		if (Application.platform == RuntimePlatform.Android) {
-			AndroidManager.GetGiftCtrlFlagUse(giftId);
+			return AndroidManager.GetGiftCtrlFlagUse(giftId);
 		}else if (Application.platform == RuntimePlatform.IPhonePlayer) {
-			IOSManager.GetGiftCtrlFlagUse (giftId);
+			return IOSManager.GetGiftCtrlFlagUse (giftId);
 		} 
 		return 0;
 	}
