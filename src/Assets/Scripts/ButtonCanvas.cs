@@ -126,7 +126,7 @@ public class ButtonCanvas : MonoBehaviour
       PlayerPrefs.DeleteAll();
     }
 
-    getKeyboardEcs();
+    GetKeyboardEsc();
   }
 
   void CheckWin()
@@ -404,7 +404,7 @@ public class ButtonCanvas : MonoBehaviour
 
   }
 
-  void getKeyboardEcs()
+  void GetKeyboardEsc()
   {
     if (Input.GetKeyDown(KeyCode.Escape))
     {
@@ -415,8 +415,7 @@ public class ButtonCanvas : MonoBehaviour
       }
       else if(Application.platform == RuntimePlatform.Android)
       {
-        bool issurpportExit = AndroidManager.IsSupportExit();
-        if(issurpportExit)
+        if(AndroidManager.IsSupportExit())
         {
           AndroidManager.OpenExitGame();
         }
