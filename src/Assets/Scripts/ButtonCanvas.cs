@@ -234,19 +234,19 @@ public class ButtonCanvas : MonoBehaviour
 
     if (currentLevel == 1 && currentsubLevel < 5)
     {
-      currentPrefab = Instantiate(levelPrefabs[currentsubLevel-1]) as GameObject;
+      currentPrefab = Instantiate(levelPrefabs[currentsubLevel-1]);
     }
 
     if (currentsubLevel == 5)
     {
-      currentPrefab = Instantiate(bossPrefabs[Random.Range(0 , bossPrefabs.Length)]) as GameObject;
+      currentPrefab = Instantiate(bossPrefabs[Random.Range(0 , bossPrefabs.Length)]);
       bossLevelText.gameObject.SetActive(true);
       EZCameraShake.CameraShaker.Instance.ShakeOnce (3f, 5f, 0.5f, 0.8f);
     }
 
     if (currentLevel > 1 && currentsubLevel < 5)
     {
-      currentPrefab = Instantiate(levelPrefabs[Random.Range(0, levelPrefabs.Length)]) as GameObject;
+      currentPrefab = Instantiate(levelPrefabs[Random.Range(0, levelPrefabs.Length)]);
     }
 
     player.noOfBalls = currentPrefab.GetComponent<NoOfBalls>().noOfBalls;
