@@ -47,8 +47,7 @@ public class AndroidManager : MonoBehaviour {
 	public static int GetGiftCtrlFlagUse(int giftId)
 	{
 		if (m_curActivity != null) {
-			int flag = m_curActivity.Call<int>("getGiftCtrlFlagUse" , giftId);
-			return flag;
+			return m_curActivity.Call<int>("getGiftCtrlFlagUse" , giftId);
 		}
 		return 0;
 	}
@@ -123,8 +122,7 @@ public class AndroidManager : MonoBehaviour {
 	public static bool IsMoreGameBtn()
 	{
 		if (m_curActivity != null) {
-			bool isMore = m_curActivity.Call<bool>("isMoreGameBtn");
-			return isMore;
+			return m_curActivity.Call<bool>("isMoreGameBtn");
 		}
 		return false;
 	}
