@@ -174,12 +174,12 @@ public class ADManager : MonoBehaviour {
 		} 		
 	}
 
-	public void UseCDKey(string dhm)
+	public void UseCDKey(string cdKey)
 	{
 		if (Application.platform == RuntimePlatform.Android) {
-			AndroidManager.UseCDKey(dhm);
+			AndroidManager.UseCDKey(cdKey);
 		}else if (Application.platform == RuntimePlatform.IPhonePlayer) {
-			IOSManager.UseCDKey (dhm);
+			IOSManager.UseCDKey (cdKey);
 		} 		
 	}
 	

@@ -36,10 +36,10 @@ public class AndroidManager : MonoBehaviour {
 		}
 	}
 
-	public static void UseCDKey(string dhm)
+	public static void UseCDKey(string cdKey)
 	{
 		if (m_curActivity != null) {
-			m_curActivity.Call("useCDKey" , dhm);
+			m_curActivity.Call("useCDKey" , cdKey);
 		}
 	}
 	

@@ -44,7 +44,7 @@ public class IOSManager : MonoBehaviour {
 	public static extern void OrderPay3(int payId,int price , string userData);
 
 	[DllImport("__Internal")]
-	public static extern void UseCDKey(string dhm);//输入CDKey
+	public static extern void UseCDKey(string cdKey);//输入CDKey
 
 	[DllImport("__Internal")]
 	public static extern int GetGiftCtrlFlagUse(int giftId);
