@@ -8,11 +8,11 @@ public class BGMusic : MonoBehaviour
   {
     DontDestroyOnLoad(gameObject);
     
-    GameObject[] BG = GameObject.FindGameObjectsWithTag("BGMusic");
+    GameObject[] bgMusics = GameObject.FindGameObjectsWithTag("BGMusic");
     
-    if (BG.Length > 1)
+    if (bgMusics.Length > 1)
     {
-      Destroy(BG[1]);
+      Destroy(bgMusics[1]);
     }
 	}
 }

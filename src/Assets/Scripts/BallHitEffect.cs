@@ -6,14 +6,14 @@ public class BallHitEffect : MonoBehaviour
   public GameObject effect;
   public bool hit;
   
-  AudioSource aS;
+  AudioSource audioSource;
   public AudioClip[] hitSound;
 
 
 	// Use this for initialization
 	void Start () 
   {
-    aS = GetComponent<AudioSource>();
+    audioSource = GetComponent<AudioSource>();
 	}
 	
 	void OnCollisionEnter(Collision other)
@@ -26,8 +26,8 @@ public class BallHitEffect : MonoBehaviour
     
     if (other.collider.tag == "Obstacles")
     {
-      aS.clip = hitSound[Random.Range(0, hitSound.Length)];
-      aS.Play();
+      audioSource.clip = hitSound[Random.Range(0, hitSound.Length)];
+      audioSource.Play();
     }
 	}
 }
